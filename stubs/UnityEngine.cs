@@ -204,13 +204,18 @@ namespace UnityEngine
             List<Collider> found = new List<Collider>();
             foreach (GameObject obj in GameObject.live)
             {
+                List<Component> colliders = obj.components.FindAll(c => c is Collider);
+                if (colliders.Count == 0)
+                {
+                    continue;
+                }
                 Transform box = obj.transform;
                 Vector3 local = Quaternion.Inverse(box.rotation) * (point - box.position);
                 Vector3 half = Vector3.Scale(box.lossyScale, new Vector3(0.5f, 0.5f, 0.5f));
                 Vector3 outside = new Vector3(Beyond(local.x, half.x), Beyond(local.y, half.y), Beyond(local.z, half.z));
                 if (outside.magnitude <= radius)
                 {
-                    found.AddRange(obj.components.FindAll(c => c is Collider).ConvertAll(c => (Collider)c));
+                    found.AddRange(colliders.ConvertAll(c => (Collider)c));
                 }
             }
             return found.ToArray();
