@@ -101,6 +101,8 @@ namespace PublicSecretServiceMenuByRenrotia.Menu
             canvasObj = new GameObject("Canvas");
             canvasObj.AddComponent<Canvas>().renderMode = RenderMode.WorldSpace;
             canvasObj.transform.parent = menu.transform;
+            canvasObj.transform.localPosition = Vector3.zero;
+            canvasObj.transform.localRotation = Quaternion.identity;
             canvasObj.transform.localScale = new Vector3(1f / BoardScale.x, 1f / BoardScale.y, 1f / BoardScale.z);
         }
 

@@ -76,8 +76,8 @@ namespace UnityEngine
             {
                 // A UI element is laid out by a RectTransform, which takes the place of the Transform.
                 RectTransform rect = new RectTransform { gameObject = this, localPosition = transform.localPosition, localRotation = transform.localRotation, localScale = transform.localScale };
-                rect.parent = transform.parent;
-                transform.parent = null;
+                rect.Adopt(transform.parent);
+                transform.Adopt(null);
                 components[components.IndexOf(transform)] = rect;
                 transform = rect;
             }
@@ -147,7 +147,7 @@ namespace UnityEngine
 
     /// <summary>
     /// Local position, rotation and scale against the parent; world values follow the parent
-    /// chain. Setting parent keeps the local values.
+    /// chain. Setting parent keeps the world values, as the engine does.
     /// </summary>
     public class Transform : Component
     {
@@ -162,10 +162,21 @@ namespace UnityEngine
             get => parentTransform;
             set
             {
-                parentTransform?.children.Remove(this);
-                parentTransform = value;
-                value?.children.Add(this);
+                Vector3 keptPosition = position, keptScale = lossyScale;
+                Quaternion keptRotation = rotation;
+                Adopt(value);
+                position = keptPosition;
+                rotation = keptRotation;
+                localScale = value == null ? keptScale : Vector3.Unscale(keptScale, value.lossyScale);
             }
+        }
+
+        /// <summary>Moves this under value, keeping the local values.</summary>
+        internal void Adopt(Transform value)
+        {
+            parentTransform?.children.Remove(this);
+            parentTransform = value;
+            value?.children.Add(this);
         }
 
         public int childCount => children.Count;

@@ -75,6 +75,7 @@ public class MenuTests : System.IDisposable
         GameObject[] buttons = { MenuLoader.PlayerButton, MenuLoader.ServerButton, MenuLoader.OPButton, MenuLoader.ClientButton, MenuLoader.SettingsButton, MenuLoader.CameraButton, MenuLoader.PageLeftButton, MenuLoader.PageRightButton, MenuLoader.LeaveButton, MenuLoader.JoinButton };
         Assert.All(buttons, button => Assert.Same(MenuLoader.menu.transform, button.transform.parent));
         Transform canvas = MenuLoader.canvasObj.transform;
+        Near(LeftHand, canvas.position);
         Assert.Equal(new[] { "Player", "Server", "OP", "Client", "Settings", "Camera" }, Enumerable.Range(0, canvas.childCount).Select(i => canvas.GetChild(i).GetComponent<Text>().text));
 
         Frame(menu: false);
