@@ -42,6 +42,7 @@ namespace PublicSecretServiceMenuByRenrotia.Menu
                     Camera CameraClass = CameraObject.AddComponent<Camera>();
                     CameraObject.transform.parent = CameraHolder.transform;
                     CameraObject.transform.position = CameraHolder.transform.position;
+                    CameraObject.transform.localRotation = Quaternion.identity;
                     // The MainCamera tag makes Unity's Camera.main return this camera.
                     CameraObject.tag = "MainCamera";
                     // Turned 180 degrees about y, so it looks opposite the holder's forward axis;

@@ -159,8 +159,10 @@ public class MenuTests : System.IDisposable
         Assert.Equal(("MainCamera", 120f), (camera.tag, camera.GetComponent<Camera>().fieldOfView));
 
         player.rightHandTransform.position = new Vector3(0.5f, 1.2f, 0.6f);
+        player.rightHandTransform.rotation = Quaternion.Euler(0f, 90f, 0f);
         Frame(menu: false, grip: true);
         Near(player.rightHandTransform.position, At(holder));
+        Near(new Vector3(-1f, 0f, 0f), camera.transform.rotation * new Vector3(0f, 0f, 1f)); // faces away from the hand
         Assert.True(CameraManager.CameraHolder == holder && CameraManager.CameraObject == camera);
 
         Frame(menu: false, primary: true);
@@ -170,6 +172,7 @@ public class MenuTests : System.IDisposable
 
         Frame(menu: false, grip: true);
         Assert.True(CameraManager.CameraObject != null && CameraManager.CameraObject.transform.parent == holder.transform);
+        Near(new Vector3(-1f, 0f, 0f), CameraManager.CameraObject.transform.rotation * new Vector3(0f, 0f, 1f)); // a new camera in a turned holder too
         Frame(menu: false, secondary: true);
         Assert.True(CameraManager.CameraHolder == null && CameraManager.CameraObject == null);
     }
