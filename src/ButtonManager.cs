@@ -56,7 +56,7 @@ namespace PublicSecretServiceMenuByRenrotia.Menu
 
         /// <summary>
         /// Toggle button. row picks the column: 1 builds it with CreateModButton, 2 with
-        /// CreateModButton1, and any other value builds nothing. thing is passed by ref, so a press
+        /// CreateModButton2, and any other value builds nothing. thing is passed by ref, so a press
         /// flips the caller's own flag rather than a copy.
         /// </summary>
         public static void DrawModButton(ref GameObject ButtonObj, int row, float textypos, float buttonypos, string text, ref bool thing, int thingnum) // Draw a mod button
@@ -74,7 +74,7 @@ namespace PublicSecretServiceMenuByRenrotia.Menu
                     }
                     else if (row == 2)
                     {
-                        ButtonObj = CreateModButton1(text, textypos, buttonypos, ref thing); // Create the button it hasnt been drawn
+                        ButtonObj = CreateModButton2(text, textypos, buttonypos, ref thing); // Create the button it hasnt been drawn
                     }
                 }
 
@@ -288,13 +288,13 @@ namespace PublicSecretServiceMenuByRenrotia.Menu
         /// Join button: a press asks Photon to join a random room; Photon reports the outcome
         /// through its own callbacks, not through this method.
         /// </summary>
-        public static void DrawQuicJoinButton(ref GameObject ButtonObj) // Draw the quick join button
+        public static void DrawQuickJoinButton(ref GameObject ButtonObj) // Draw the quick join button
         {
             if (MenuLoader.menu != null) // If the menu is not null, we can draw the button
             {
                 if (ButtonObj == null)
                 {
-                    ButtonObj = CreateJoinutton(); // Create the button it hasnt been drawn
+                    ButtonObj = CreateJoinButton(); // Create the button it hasnt been drawn
                 }
 
                 if (MenuLoader.Menupos == "LHand")
@@ -388,7 +388,7 @@ namespace PublicSecretServiceMenuByRenrotia.Menu
         /// Same as CreateModButton, but for the second column: the button sits at y -0.436 and its
         /// label at y -0.12022 in their parents' spaces.
         /// </summary>
-        private static GameObject CreateModButton1(string Text, float textypos, float buttonypos, ref bool Mod) // Create a mod button in the second row
+        private static GameObject CreateModButton2(string Text, float textypos, float buttonypos, ref bool Mod) // Create a mod button in the second row
         {
             GameObject Button = GameObject.CreatePrimitive(PrimitiveType.Cube); // Button
             UnityEngine.Object.Destroy(Button.GetComponent<Rigidbody>());
@@ -500,7 +500,7 @@ namespace PublicSecretServiceMenuByRenrotia.Menu
         /// <summary>
         /// Unlabelled join button beside the leave button (z 0.27 against 0.4), always green.
         /// </summary>
-        private static GameObject CreateJoinutton() // Create the join button
+        private static GameObject CreateJoinButton() // Create the join button
         {
             GameObject Button = GameObject.CreatePrimitive(PrimitiveType.Cube); // Button
             UnityEngine.Object.Destroy(Button.GetComponent<Rigidbody>());

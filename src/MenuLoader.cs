@@ -155,7 +155,7 @@ namespace PublicSecretServiceMenuByRenrotia.Menu
             ButtonManager.DrawModPageButton(ref PageLeftButton, "L", ref page, Math.Max(number - 1, 1).ToString());
             ButtonManager.DrawModPageButton(ref PageRightButton, "R", ref page, (number + 1).ToString());
             ButtonManager.DrawQuickLeaveButton(ref LeaveButton);
-            ButtonManager.DrawQuicJoinButton(ref JoinButton);
+            ButtonManager.DrawQuickJoinButton(ref JoinButton);
         }
 
         static float LineZ(int line) => 0.4f - 0.13f * line;
