@@ -353,11 +353,11 @@ namespace PublicSecretServiceMenuByRenrotia.Menu
             Button.transform.localPosition = new Vector3(0.058f, 0.2040003f, buttonypos - offset);
 
             // text
-            GameObject gameObject2 = new GameObject();
+            GameObject textObject = new GameObject();
             // The label goes under the shared canvas rather than the button, so it does not
             // inherit the button's uneven scale; textypos sets its place along the list.
-            gameObject2.transform.parent = MenuLoader.canvasObj.transform; // add text parent
-            Text text = gameObject2.AddComponent<Text>(); // Add text so we can see on the button what button does what
+            textObject.transform.parent = MenuLoader.canvasObj.transform; // add text parent
+            Text text = textObject.AddComponent<Text>(); // Add text so we can see on the button what button does what
             text.font = Resources.GetBuiltinResource<Font>("Arial.ttf"); // set font
             text.text = Text;
             text.color = Color.white;
@@ -367,14 +367,14 @@ namespace PublicSecretServiceMenuByRenrotia.Menu
             // 0.28 by 0.05 rect, so long names shrink instead of overflowing.
             text.resizeTextForBestFit = true;
             text.resizeTextMinSize = 0;
-            RectTransform component = text.GetComponent<RectTransform>();
-            component.localPosition = Vector3.zero;
-            component.sizeDelta = new Vector2(0.28f, 0.05f);
-            component.localScale = new Vector3(0.5f, 0.5f, 1f);
-            component.localPosition = new Vector3(0.01035f, 0.05258006f, textypos);
+            RectTransform textRect = text.GetComponent<RectTransform>();
+            textRect.localPosition = Vector3.zero;
+            textRect.sizeDelta = new Vector2(0.28f, 0.05f);
+            textRect.localScale = new Vector3(0.5f, 0.5f, 1f);
+            textRect.localPosition = new Vector3(0.01035f, 0.05258006f, textypos);
             // The label's rotation is built from the button's and turned by fixed Euler angles, so
             // it stays lined up with the menu whichever way the menu faces.
-            component.rotation = Button.transform.rotation * Quaternion.Euler(180f, 90f, 90f);
+            textRect.rotation = Button.transform.rotation * Quaternion.Euler(180f, 90f, 90f);
 
             // Each button gets its own Standard material, so changing one button's colour leaves
             // the others alone; zero glossiness keeps it matte.
@@ -399,9 +399,9 @@ namespace PublicSecretServiceMenuByRenrotia.Menu
             Button.transform.localPosition = new Vector3(0.058f, -0.4359999f, buttonypos - offset);
 
             // text
-            GameObject gameObject2 = new GameObject();
-            gameObject2.transform.parent = MenuLoader.canvasObj.transform; // add text parent
-            Text text = gameObject2.AddComponent<Text>(); // Add text so we can see on the button what button does what
+            GameObject textObject = new GameObject();
+            textObject.transform.parent = MenuLoader.canvasObj.transform; // add text parent
+            Text text = textObject.AddComponent<Text>(); // Add text so we can see on the button what button does what
             text.font = Resources.GetBuiltinResource<Font>("Arial.ttf"); // set font
             text.text = Text;
             text.color = Color.white;
@@ -409,12 +409,12 @@ namespace PublicSecretServiceMenuByRenrotia.Menu
             text.alignment = TextAnchor.MiddleCenter;
             text.resizeTextForBestFit = true;
             text.resizeTextMinSize = 0;
-            RectTransform component = text.GetComponent<RectTransform>();
-            component.localPosition = Vector3.zero;
-            component.sizeDelta = new Vector2(0.28f, 0.05f);
-            component.localScale = new Vector3(0.5f, 0.5f, 1f);
-            component.localPosition = new Vector3(0.01035f, -0.12022f, textypos);
-            component.rotation = Button.transform.rotation * Quaternion.Euler(180f, 90f, 90f);
+            RectTransform textRect = text.GetComponent<RectTransform>();
+            textRect.localPosition = Vector3.zero;
+            textRect.sizeDelta = new Vector2(0.28f, 0.05f);
+            textRect.localScale = new Vector3(0.5f, 0.5f, 1f);
+            textRect.localPosition = new Vector3(0.01035f, -0.12022f, textypos);
+            textRect.rotation = Button.transform.rotation * Quaternion.Euler(180f, 90f, 90f);
 
             Button.GetComponent<Renderer>().material = new Material(Shader.Find("Standard"));
             Button.GetComponent<Renderer>().material.SetFloat("_Glossiness", 0f);
@@ -437,9 +437,9 @@ namespace PublicSecretServiceMenuByRenrotia.Menu
             Button.transform.localPosition = new Vector3(0.058f, 0.75f, buttonypos - offset);
 
             // text
-            GameObject gameObject2 = new GameObject();
-            gameObject2.transform.parent = MenuLoader.canvasObj.transform; // add text parent
-            Text text = gameObject2.AddComponent<Text>(); // Add text so we can see on the button what button does what
+            GameObject textObject = new GameObject();
+            textObject.transform.parent = MenuLoader.canvasObj.transform; // add text parent
+            Text text = textObject.AddComponent<Text>(); // Add text so we can see on the button what button does what
             text.font = Resources.GetBuiltinResource<Font>("Arial.ttf"); // set font
             text.text = Text;
             text.color = Color.white;
@@ -447,12 +447,12 @@ namespace PublicSecretServiceMenuByRenrotia.Menu
             text.alignment = TextAnchor.MiddleCenter;
             text.resizeTextForBestFit = true;
             text.resizeTextMinSize = 0;
-            RectTransform component = text.GetComponent<RectTransform>();
-            component.localPosition = Vector3.zero;
-            component.sizeDelta = new Vector2(0.28f, 0.05f);
-            component.localScale = new Vector3(0.5f, 0.5f, 1f);
-            component.localPosition = new Vector3(0.01035f, 0.2f, textypos);
-            component.rotation = Button.transform.rotation * Quaternion.Euler(180f, 90f, 90f);
+            RectTransform textRect = text.GetComponent<RectTransform>();
+            textRect.localPosition = Vector3.zero;
+            textRect.sizeDelta = new Vector2(0.28f, 0.05f);
+            textRect.localScale = new Vector3(0.5f, 0.5f, 1f);
+            textRect.localPosition = new Vector3(0.01035f, 0.2f, textypos);
+            textRect.rotation = Button.transform.rotation * Quaternion.Euler(180f, 90f, 90f);
 
             Button.GetComponent<Renderer>().material = new Material(Shader.Find("Standard"));
             Button.GetComponent<Renderer>().material.SetFloat("_Glossiness", 0f);

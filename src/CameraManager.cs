@@ -39,7 +39,7 @@ namespace PublicSecretServiceMenuByRenrotia.Menu
                 if (!SpawnedCamera)
                 {
                     CameraObject = new GameObject("Main Camera");
-                    Camera CameraClass = CameraObject.AddComponent<Camera>();
+                    Camera camera = CameraObject.AddComponent<Camera>();
                     CameraObject.transform.parent = CameraHolder.transform;
                     CameraObject.transform.position = CameraHolder.transform.position;
                     CameraObject.transform.localRotation = Quaternion.identity;
@@ -48,8 +48,8 @@ namespace PublicSecretServiceMenuByRenrotia.Menu
                     // Turned 180 degrees about y, so it looks opposite the holder's forward axis;
                     // the 0.01 near clip keeps very close objects visible.
                     CameraObject.transform.Rotate(0, 180, 0);
-                    CameraClass.fieldOfView = 120f;
-                    CameraClass.nearClipPlane = 0.01f;
+                    camera.fieldOfView = 120f;
+                    camera.nearClipPlane = 0.01f;
                     SpawnedCamera = true;
                 }
 
