@@ -56,10 +56,10 @@ namespace PublicSecretServiceMenuByRenrotia.Menu
 
         /// <summary>
         /// Toggle button. row picks the column: 1 builds it with CreateModButton, 2 with
-        /// CreateModButton2, and any other value builds nothing. thing is passed by ref, so a press
+        /// CreateModButton2, and any other value builds nothing. flag is passed by ref, so a press
         /// flips the caller's own flag rather than a copy.
         /// </summary>
-        public static void DrawModButton(ref GameObject ButtonObj, int row, float textypos, float buttonypos, string text, ref bool thing, int thingnum) // Draw a mod button
+        public static void DrawModButton(ref GameObject ButtonObj, int row, float textypos, float buttonypos, string text, ref bool flag, int thingnum) // Draw a mod button
         {
             if (MenuLoader.menu != null) // If the menu is not null, we can draw the button
             {
@@ -70,11 +70,11 @@ namespace PublicSecretServiceMenuByRenrotia.Menu
                 {
                     if (row == 1)
                     {
-                        ButtonObj = CreateModButton(text, textypos, buttonypos, ref thing); // Create the button it hasnt been drawn
+                        ButtonObj = CreateModButton(text, textypos, buttonypos, ref flag); // Create the button it hasnt been drawn
                     }
                     else if (row == 2)
                     {
-                        ButtonObj = CreateModButton2(text, textypos, buttonypos, ref thing); // Create the button it hasnt been drawn
+                        ButtonObj = CreateModButton2(text, textypos, buttonypos, ref flag); // Create the button it hasnt been drawn
                     }
                 }
 
@@ -109,10 +109,10 @@ namespace PublicSecretServiceMenuByRenrotia.Menu
                             SoundManager.PlaySound(53, 0.15f, 0.2f, 0.3f); // play sound
                         }
 
-                        thing = !thing; // toggle the button setting
+                        flag = !flag; // toggle the button setting
 
                         // change the button color
-                        ButtonObj.GetComponent<Renderer>().material.color = thing ? ButtonClicked : ButtonNotClicked;
+                        ButtonObj.GetComponent<Renderer>().material.color = flag ? ButtonClicked : ButtonNotClicked;
                         lastClickTime = Time.time; // update the last click time to the current time
 
                         GameObject.Destroy(MenuLoader.menu); // Destroy the menu and reload it so that the button changes color
@@ -127,10 +127,10 @@ namespace PublicSecretServiceMenuByRenrotia.Menu
         }
 
         /// <summary>
-        /// Category button: a press stores thingnum in MenuLoader.pagekey and redraws the menu so
+        /// Category button: a press stores pagekey in MenuLoader.pagekey and redraws the menu so
         /// the chosen category is shown.
         /// </summary>
-        public static void DrawPageButton(ref GameObject ButtonObj, float textypos, float buttonypos, string text, int thingnum) // Draw a page button
+        public static void DrawPageButton(ref GameObject ButtonObj, float textypos, float buttonypos, string text, int pagekey) // Draw a page button
         {
             if (MenuLoader.menu != null) // If the menu is not null, we can draw the button
             {
@@ -165,7 +165,7 @@ namespace PublicSecretServiceMenuByRenrotia.Menu
                         }
                         lastClickTime = Time.time; // update the last click time to the current time
 
-                        MenuLoader.pagekey = thingnum;
+                        MenuLoader.pagekey = pagekey;
 
                         // Every category's sub-page is reset to "1", so switching category always
                         // opens its first page rather than one left over from earlier browsing.
@@ -186,11 +186,11 @@ namespace PublicSecretServiceMenuByRenrotia.Menu
         }
 
         /// <summary>
-        /// Arrow button that scrolls a list: the caller passes the page string to change by ref,
-        /// and page is the value written to it on a press. leftorright picks the side, as
-        /// CreateModPageButton decides.
+        /// Arrow button that scrolls a list: the caller passes currentPage, the page string to
+        /// change, by ref, and newPage is the value written to it on a press. leftorright picks the
+        /// side, as CreateModPageButton decides.
         /// </summary>
-        public static void DrawModPageButton(ref GameObject ButtonObj, string leftorright, ref string text, string page) // Draw a mod page button
+        public static void DrawModPageButton(ref GameObject ButtonObj, string leftorright, ref string currentPage, string newPage) // Draw a mod page button
         {
             if (MenuLoader.menu != null) // If the menu is not null, we can draw the button
             {
@@ -226,7 +226,7 @@ namespace PublicSecretServiceMenuByRenrotia.Menu
                         lastClickTime = Time.time; // update the last click time to the current time
                         // Written through the ref, so the caller's own page variable already holds
                         // the new value when the menu is redrawn below.
-                        text = page;
+                        currentPage = newPage;
 
                         GameObject.Destroy(MenuLoader.menu); // Destroy the menu and reload it to show the new page
                         MenuLoader.menu = null;
